@@ -171,7 +171,7 @@ namespace WordCount_DRADATO
             co.clearState();
             string content = extractContentAspose(co, progressWatcher);
             if (!string.IsNullOrEmpty(content)) wordCount(co, content, progressWatcher);
-            else co.StatusText1 = "未提取到文字";
+            else if (co.StatusText1 != "出错跳过") co.StatusText1 = "未提取到文字";
             // Every outcome other than an error ends as "已统计", including the no-text case.
             if (co.StatusText1 != "出错跳过") co.StatusText1 = "已统计";
         }

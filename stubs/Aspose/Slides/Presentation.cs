@@ -1,0 +1,24 @@
+// Stand-in for Aspose.Slides.Presentation (not served here): reads the pptx content of a file
+// through DocumentFormat.OpenXml.
+using System.Collections.Generic;
+using DocumentFormat.OpenXml.Packaging;
+using P = DocumentFormat.OpenXml.Presentation;
+
+namespace Aspose.Slides
+{
+    public class Presentation
+    {
+        public Presentation(string fileName)
+        {
+            using (PresentationDocument doc = PresentationDocument.Open(fileName, false))
+            {
+                PresentationPart part = doc.PresentationPart;
+                // The slides in the order of the slide list.
+                foreach (P.SlideId id in part.Presentation.SlideIdList.Elements<P.SlideId>())
+                    Slides.Add(new Slide((SlidePart)part.GetPartById(id.RelationshipId.Value)));
+            }
+        }
+
+        public List<ISlide> Slides { get; } = new List<ISlide>();
+    }
+}
