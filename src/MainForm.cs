@@ -52,7 +52,7 @@ namespace WordCount_DRADATO
             listView.Size = new Size(700, 496);
             listView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             foreach (string col in Columns)
-                listView.Columns.Add(col, col == "文件" ? 160 : 64);
+                listView.Columns.Add(col, col == "文件" ? 160 : -2);
             listView.SelectedIndexChanged += (s, e) => Preview();
 
             previewBox = new TextBox();
