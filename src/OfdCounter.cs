@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using ICSharpCode.SharpZipLib.Zip;
@@ -12,13 +13,13 @@ namespace WordCount_DRADATO
     /// <summary>
     /// OFD (GB/T 33190) 字数统计。
     ///
-    /// OFD 本质是一个 zip，文字在其中的 XML 文件里。
+    /// OFD 本质是一个 zip，文字在其中 XML 文件的 TextCode 元素里。
     /// </summary>
     class OfdCounter : AbstractWordCounter
     {
         /// <summary>
-        /// Returns the joined text of every XML entry, plus OCR text when enabled, or null when the
-        /// archive cannot be read, the whole run fails, or nothing was found; on failure
+        /// Returns the joined text codes of every XML entry, plus OCR text when enabled, or null when
+        /// the archive cannot be read, the whole run fails, or nothing was found; on failure
         /// StatusText1 is set to "出错跳过" and the error is logged.
         /// </summary>
         public override string extractContent(CountObject countObject, Progressor<string> progressWatcher)
@@ -47,14 +48,15 @@ namespace WordCount_DRADATO
                             using (var sr = new StreamReader(s, Encoding.UTF8))
                             {
                                 string xml = sr.ReadToEnd();
-                                // 直接抠掉所有 XML 标签，把文字拼起来
-                                string text = Regex.Replace(xml, @"<[^>]+>", " ");
+                                // 只取文字对象 TextCode 里的文字拼起来；文档信息、页面尺寸、资源路径等不是正文
+                                string text = string.Join(" ", Regex.Matches(xml, @"<(?:\w+:)?TextCode\b[^>]*>([^<]*)<")
+                                    .Cast<Match>().Select(m => m.Groups[1].Value));
                                 // 压缩连续的空白字符
                                 text = Regex.Replace(text, @"\s+", " ");
                                 // 解码 XML 实体（&lt; &gt; &amp; 等）
                                 text = System.Net.WebUtility.HtmlDecode(text);
-                                // Entries that are only markup become whitespace after stripping
-                                // and are dropped, so they add no empty lines.
+                                // Entries without text codes are dropped, so they add no empty
+                                // lines.
                                 if (!string.IsNullOrWhiteSpace(text))
                                 {
                                     sb.AppendLine(text.Trim());

@@ -64,13 +64,16 @@ static class TestFiles
         }
     }
 
-    // An OFD whose page content holds this text, and optionally a picture.
+    // An OFD with its document info, and a page whose content holds this text, and optionally a picture.
     public static string Ofd(string textCode, byte[] picture = null)
     {
-        string content = "<ofd:Page xmlns:ofd=\"http://www.ofdspec.org/2016\"><ofd:Content><ofd:Layer><ofd:TextObject ID=\"2\">"
-            + "<ofd:TextCode X=\"0\" Y=\"10\">" + textCode + "</ofd:TextCode></ofd:TextObject></ofd:Layer></ofd:Content></ofd:Page>";
+        const string O = "xmlns:ofd=\"http://www.ofdspec.org/2016\"";
+        string info = "<ofd:OFD " + O + "><ofd:DocBody><ofd:DocInfo><ofd:DocID>6b2c7e0f</ofd:DocID><ofd:CreationDate>2026-12-13"
+            + "</ofd:CreationDate></ofd:DocInfo><ofd:DocRoot>Doc_0/Document.xml</ofd:DocRoot></ofd:DocBody></ofd:OFD>";
+        string content = "<ofd:Page " + O + "><ofd:Area><ofd:PhysicalBox>0 0 210 297</ofd:PhysicalBox></ofd:Area><ofd:Content><ofd:Layer>"
+            + "<ofd:TextObject ID=\"2\"><ofd:TextCode X=\"0\" Y=\"10\">" + textCode + "</ofd:TextCode></ofd:TextObject></ofd:Layer></ofd:Content></ofd:Page>";
         return picture == null
-            ? Zip(".ofd", "Doc_0/Pages/Page_0/Content.xml", content)
-            : Zip(".ofd", "Doc_0/Pages/Page_0/Content.xml", content, "Doc_0/Res/image_1.png", picture);
+            ? Zip(".ofd", "OFD.xml", info, "Doc_0/Pages/Page_0/Content.xml", content)
+            : Zip(".ofd", "OFD.xml", info, "Doc_0/Pages/Page_0/Content.xml", content, "Doc_0/Res/image_1.png", picture);
     }
 }
