@@ -17,7 +17,7 @@ namespace WordCount
         public string StatusText1 { get; set; }
         public string OcrText { get; set; }
 
-        // 设置 INCLUDE_EXTRAS=1 时，文本框等附加内容也计入
+        // 设置 INCLUDE_EXTRAS=1 时，脚注、尾注等附加内容也计入
         public bool IncludeExtras
         {
             get { return IniHelper.GetValue("INCLUDE_EXTRAS", "0") == "1"; }

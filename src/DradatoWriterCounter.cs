@@ -205,10 +205,12 @@ namespace WordCount_DRADATO
                 {
                     try
                     {
+                        // 全文 GetText 已含文本框等形状里的文字，已在其中的不再重复计入
+                        string docText = doc.GetText();
                         NodeCollection shapes = doc.GetChildNodes(NodeType.Shape, true);
                         foreach (Shape sh in shapes)
                         {
-                            if (!sh.HasImage && !string.IsNullOrEmpty(sh.GetText()))
+                            if (!sh.HasImage && !string.IsNullOrEmpty(sh.GetText()) && !docText.Contains(sh.GetText()))
                                 sb.AppendLine(sh.GetText());
                         }
                     }

@@ -66,10 +66,11 @@ public class CountingTests
                 + "</a:graphicData></a:graphic></wp:inline></w:drawing></w:r></w:p></w:body></w:document>");
         }
 
+        // The document's text holds the text box's; the extras step does not count it again.
         Settings("INCLUDE_EXTRAS=0");
         CountObject co = Count(path);
         Assert.Equal(3, co.PageCount);
-        AssertFigures(co, 3, 2, 12, 13, 1);
+        AssertFigures(co, 6, 3, 19, 21, 2);
 
         Settings("INCLUDE_EXTRAS=1");
         AssertFigures(Count(path), 6, 3, 19, 21, 2);

@@ -27,9 +27,9 @@ namespace Aspose.Words
             {
                 MainDocumentPart main = doc.MainDocumentPart;
                 W.Body body = main.Document.Body;
-                // Body paragraphs (tables included), without those of text boxes.
-                text = string.Join("\r", body.Descendants<W.Paragraph>()
-                    .Where(p => !p.Ancestors<W.TextBoxContent>().Any()).Select(OpenXmlText.Line));
+                // The whole body's paragraphs (tables and text boxes included), as the library gives the
+                // text of a node and all its children.
+                text = string.Join("\r", body.Descendants<W.Paragraph>().Select(OpenXmlText.Line));
 
                 int pages;
                 string pagesText = doc.ExtendedFilePropertiesPart?.Properties?.Pages?.Text;
@@ -48,7 +48,7 @@ namespace Aspose.Words
                             image = ms.ToArray();
                         }
                     }
-                    string boxText = string.Join("\n", drawing.Descendants<W.TextBoxContent>().Select(OpenXmlText.Of));
+                    string boxText = string.Join("\r", drawing.Descendants<W.Paragraph>().Select(OpenXmlText.Line));
                     shapes.Add(new Shape(image, boxText));
                 }
             }
