@@ -171,7 +171,7 @@ namespace WordCount_DRADATO
             }
             finally
             {
-                pres = null;
+                if (pres != null) pres.Dispose();
             }
             return sb.ToString();
         }

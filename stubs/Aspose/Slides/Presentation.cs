@@ -1,12 +1,13 @@
 // Stand-in for Aspose.Slides.Presentation (not served here): reads the pptx content of a file
 // through DocumentFormat.OpenXml.
+using System;
 using System.Collections.Generic;
 using DocumentFormat.OpenXml.Packaging;
 using P = DocumentFormat.OpenXml.Presentation;
 
 namespace Aspose.Slides
 {
-    public class Presentation
+    public class Presentation : IDisposable
     {
         public Presentation(string fileName)
         {
@@ -20,5 +21,10 @@ namespace Aspose.Slides
         }
 
         public List<ISlide> Slides { get; } = new List<ISlide>();
+
+        // The file is read and closed in the constructor, so there is nothing left to release.
+        public void Dispose()
+        {
+        }
     }
 }
