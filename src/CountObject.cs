@@ -5,7 +5,7 @@ namespace WordCount
     /// </summary>
     public class CountObject
     {
-        public string WhofilePathName { get; set; }
+        public string FilePathName { get; set; }
         public int PageCount { get; set; }
         public int TotalWordCount { get; set; }
         public int CharacterCount { get; set; }

@@ -67,7 +67,7 @@ namespace WordCount_DRADATO
                 // Open(name, ReadOnly:true, Untitled, WithWindow:false)
                 pres = presList.GetType().InvokeMember(
                     "Open", BindingFlags.InvokeMethod, null, presList,
-                    new object[] { co.WhofilePathName, true, Type.Missing, false });
+                    new object[] { co.FilePathName, true, Type.Missing, false });
                 // SaveAs(name, FileFormat=32 → pdf)
                 pres.GetType().InvokeMember(
                     "SaveAs", BindingFlags.InvokeMethod, null, pres,
@@ -108,7 +108,7 @@ namespace WordCount_DRADATO
             try
             {
                 progressWatcher.Report("正在读取WPS演示…");
-                pres = new Presentation(co.WhofilePathName);
+                pres = new Presentation(co.FilePathName);
                 // PageCount here is the slide count.
                 co.PageCount = pres.Slides.Count;
                 foreach (ISlide slide in pres.Slides)

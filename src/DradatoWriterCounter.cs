@@ -63,7 +63,7 @@ namespace WordCount_DRADATO
                     "Documents", BindingFlags.GetProperty, null, app, null);
 
                 // Open(FileName, ConfirmConversions, ReadOnly:true, ..., Visible:false, ...)
-                string safePath = co.WhofilePathName;
+                string safePath = co.FilePathName;
                 // Positional Documents.Open arguments, 16 slots in all: slot 2 is ReadOnly=true
                 // and slot 11 is Visible=false. Every other slot is Type.Missing so its default
                 // applies. Inserting or dropping a slot shifts both flags.
@@ -190,7 +190,7 @@ namespace WordCount_DRADATO
             try
             {
                 progressWatcher.Report("正在读取WPS文字…");
-                doc = new Document(co.WhofilePathName);
+                doc = new Document(co.FilePathName);
                 co.PageCount = doc.PageCount;
 
                 sb.Append(doc.GetText());
@@ -234,7 +234,7 @@ namespace WordCount_DRADATO
         {
             try
             {
-                Document doc = new Document(co.WhofilePathName);
+                Document doc = new Document(co.FilePathName);
                 return ocrImagesOf(doc, co, progressWatcher);
             }
             catch (Exception e)
@@ -265,7 +265,7 @@ namespace WordCount_DRADATO
                     try
                     {
                         rstr = OcrManager.getInstance().doOCR(
-                            shape.ImageData.ToImage(), progressWatcher, co == null ? null : co.WhofilePathName);
+                            shape.ImageData.ToImage(), progressWatcher, co == null ? null : co.FilePathName);
                     }
                     catch (Exception e)
                     {

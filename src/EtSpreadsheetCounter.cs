@@ -69,7 +69,7 @@ namespace WordCount_DRADATO
                 // to its default.
                 wb = books.GetType().InvokeMember(
                     "Open", BindingFlags.InvokeMethod, null, books,
-                    new object[] { co.WhofilePathName, Type.Missing, true });   // ReadOnly=true
+                    new object[] { co.FilePathName, Type.Missing, true });   // ReadOnly=true
                 // Type=0 → xlTypePDF(0)
                 wb.GetType().InvokeMember(
                     "ExportAsFixedFormat", BindingFlags.InvokeMethod, null, wb,
@@ -105,7 +105,7 @@ namespace WordCount_DRADATO
             try
             {
                 progressWatcher.Report("正在读取WPS表格…");
-                Workbook workbook = new Workbook(co.WhofilePathName);
+                Workbook workbook = new Workbook(co.FilePathName);
                 WorksheetCollection sheets = workbook.Worksheets;
                 foreach (Worksheet sheet in sheets)
                 {

@@ -106,7 +106,7 @@ namespace WordCount_DRADATO
         {
             foreach (string path in paths)
             {
-                items.Add(new CountObject { WhofilePathName = path });
+                items.Add(new CountObject { FilePathName = path });
                 listView.Items.Add(new ListViewItem(new string[Columns.Length]));
             }
             refreshRows();
@@ -140,18 +140,18 @@ namespace WordCount_DRADATO
                 {
                     dlg.ProgressValue = n;
                     dlg.ProgressText1 = "正在统计 " + (n + 1) + "/" + items.Count;
-                    dlg.FileName = Path.GetFileName(co.WhofilePathName);
+                    dlg.FileName = Path.GetFileName(co.FilePathName);
                 };
                 if (dlg.IsHandleCreated) dlg.Invoke(show);
                 else show();
                 try
                 {
-                    counterOf(co.WhofilePathName).count(co, dlg.progressor);
+                    counterOf(co.FilePathName).count(co, dlg.progressor);
                 }
                 catch (Exception e)
                 {
                     co.StatusText1 = "出错跳过";
-                    CommonHelper.AddLog("统计出错：" + co.WhofilePathName + " " + e.Message);
+                    CommonHelper.AddLog("统计出错：" + co.FilePathName + " " + e.Message);
                 }
             }
         }
@@ -163,7 +163,7 @@ namespace WordCount_DRADATO
                 CountObject co = items[i];
                 string[] cells =
                 {
-                    Path.GetFileName(co.WhofilePathName), "" + co.PageCount, "" + co.TotalWordCount,
+                    Path.GetFileName(co.FilePathName), "" + co.PageCount, "" + co.TotalWordCount,
                     "" + co.CharacterCount, "" + co.CharacterCountWithSpaces, "" + co.ParagraphCount,
                     "" + co.ChineseCharacterCount, "" + co.NonAsianWordCount, co.StatusText1
                 };
@@ -175,10 +175,10 @@ namespace WordCount_DRADATO
         private void Preview()
         {
             if (listView.SelectedIndices.Count == 0) return;
-            string path = items[listView.SelectedIndices[0]].WhofilePathName;
+            string path = items[listView.SelectedIndices[0]].FilePathName;
             try
             {
-                string text = counterOf(path).extractContent(new CountObject { WhofilePathName = path }, new Progressor<string>(s => { }));
+                string text = counterOf(path).extractContent(new CountObject { FilePathName = path }, new Progressor<string>(s => { }));
                 previewBox.Text = Regex.Replace(text ?? "", "\r\n|\r|\n", "\r\n");
             }
             catch (Exception e)

@@ -34,7 +34,7 @@ namespace WordCount_DRADATO
                 {
                     // The inner catch returns null right away, so a broken archive skips OCR
                     // entirely instead of falling through to it.
-                    using (var fs = File.OpenRead(countObject.WhofilePathName))
+                    using (var fs = File.OpenRead(countObject.FilePathName))
                     using (var zip = new ZipFile(fs))
                     {
                         foreach (ZipEntry entry in zip)
@@ -98,7 +98,7 @@ namespace WordCount_DRADATO
             var sb = new StringBuilder();
             try
             {
-                using (var fs = File.OpenRead(co.WhofilePathName))
+                using (var fs = File.OpenRead(co.FilePathName))
                 using (var zip = new ZipFile(fs))
                 {
                     // Images are collected first so the total is known before the progress "i /
@@ -133,7 +133,7 @@ namespace WordCount_DRADATO
                                 ms.Position = 0;
                                 using (var img = System.Drawing.Image.FromStream(ms))
                                 {
-                                    var t = OcrManager.getInstance().doOCR(img, progressWatcher, co?.WhofilePathName);
+                                    var t = OcrManager.getInstance().doOCR(img, progressWatcher, co?.FilePathName);
                                     if (!string.IsNullOrEmpty(t)) sb.AppendLine(t);
                                 }
                             }

@@ -13,7 +13,7 @@ public class CountingTests
 {
     private static CountObject Count(string path)
     {
-        var co = new CountObject { WhofilePathName = path };
+        var co = new CountObject { FilePathName = path };
         MainForm.counterOf(path).count(co, Quiet);
         return co;
     }

@@ -14,7 +14,7 @@ public class PdfAndOcrTests
     {
         string path = Ofd("中文", TextPicture("HELLO WORLD"));
         Settings("OCR=1");
-        var co = new CountObject { WhofilePathName = path };
+        var co = new CountObject { FilePathName = path };
         new OfdCounter().count(co, Quiet);
         Assert.Equal("已统计", co.StatusText1);
         Assert.Equal(2, co.ChineseCharacterCount);
