@@ -63,13 +63,12 @@ namespace WordCount_DRADATO
                     "Documents", BindingFlags.GetProperty, null, app, null);
 
                 // Open(FileName, ConfirmConversions, ReadOnly:true, ..., Visible:false, ...)
-                string safePath = co.FilePathName;
                 // Positional Documents.Open arguments, 16 slots in all: slot 2 is ReadOnly=true
                 // and slot 11 is Visible=false. Every other slot is Type.Missing so its default
                 // applies. Inserting or dropping a slot shifts both flags.
                 object[] openArgs = new object[]
                 {
-                    safePath,
+                    co.FilePathName,
                     Type.Missing,
                     true,
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing,
@@ -255,8 +254,7 @@ namespace WordCount_DRADATO
                 // may show as "7 / 10".
                 for (int i = 0; i < shapes.Count; i++)
                 {
-                    Node node = shapes[i];
-                    Shape shape = node as Shape;
+                    Shape shape = shapes[i] as Shape;
                     if (shape == null || !shape.HasImage) continue;
                     string status = "正在识别文档中图片里的文字 " + (i + 1) + " / " + shapes.Count;
                     co.StatusText1 = status;

@@ -111,15 +111,15 @@ namespace WordCount_DRADATO
                 {
                     Cells cells = sheet.Cells;
                     // Adding 1 turns the last zero-based data index into a row or column count.
-                    int my_maxrow = cells.MaxDataRow + 1;
-                    int my_maxcolumn = cells.MaxDataColumn + 1;
+                    int rowCount = cells.MaxDataRow + 1;
+                    int columnCount = cells.MaxDataColumn + 1;
                     // The caps bound each sheet to 10000 rows by 500 columns, or 5,000,000 cells.
                     // Text beyond them is not counted.
                     const int HARD_ROW_CAP = 10000;
                     const int HARD_COL_CAP = 500;
-                    for (int row = 0; row < my_maxrow && row < HARD_ROW_CAP; row++)
+                    for (int row = 0; row < rowCount && row < HARD_ROW_CAP; row++)
                     {
-                        for (int col = 0; col < my_maxcolumn && col < HARD_COL_CAP; col++)
+                        for (int col = 0; col < columnCount && col < HARD_COL_CAP; col++)
                         {
                             Cell cell = cells[row, col];
                             if (cell == null) continue;
